@@ -17,6 +17,14 @@ namespace HidFileExtract.Tests
     public class ProgramTests
     {
         private readonly string _dir = Directory.CreateTempSubdirectory().FullName;
+        private string Xml => Path.Combine(_dir, "out.xml");
+
+        private string Save(string name, byte[] content)
+        {
+            var path = Path.Combine(_dir, name);
+            System.IO.File.WriteAllBytes(path, content);
+            return path;
+        }
 
         // Runs the built program with stdin redirected, so its closing ReadKey throws instead of waiting.
         private static string Run(params string[] args)
@@ -34,11 +42,8 @@ namespace HidFileExtract.Tests
 
         private (string Output, File File) Extract(string name, byte[] content)
         {
-            var input = Path.Combine(_dir, name);
-            var xml = Path.Combine(_dir, "out.xml");
-            System.IO.File.WriteAllBytes(input, content);
-            var output = Run("--in", input, "--out", xml);
-            using var stream = System.IO.File.OpenRead(xml);
+            var output = Run("--in", Save(name, content), "--out", Xml);
+            using var stream = System.IO.File.OpenRead(Xml);
             return (output, (File)new XmlSerializer(typeof(File)).Deserialize(stream));
         }
 
@@ -61,7 +66,7 @@ namespace HidFileExtract.Tests
 
             var (output, file) = Extract("run.fsa", Write(0, entries.ToArray()));
 
-            Assert.Contains("Output To \"" + Path.Combine(_dir, "out.xml") + "\"", output);
+            Assert.Contains("Output To \"" + Xml + "\"", output);
             Assert.Equal("SAMPLE_07", file.SampleNumber);
             Assert.Equal("B3", file.Position);
             Assert.Equal("POS CTRL", file.ControlName);
@@ -98,11 +103,10 @@ namespace HidFileExtract.Tests
         [InlineData("._run.fsa")]
         public void RefusesOtherFilesSilently(string name)
         {
-            var input = Path.Combine(_dir, name);
-            System.IO.File.WriteAllBytes(input, Write(0, ("SpNm", 1, 18, 1, P("sample_07"))));
+            var input = Save(name, Write(0, ("SpNm", 1, 18, 1, P("sample_07"))));
 
-            Assert.Equal("", Run("--in", input, "--out", Path.Combine(_dir, "out.xml")));
-            Assert.False(System.IO.File.Exists(Path.Combine(_dir, "out.xml")));
+            Assert.Equal("", Run("--in", input, "--out", Xml));
+            Assert.False(System.IO.File.Exists(Xml));
         }
 
         [Fact]
@@ -110,8 +114,7 @@ namespace HidFileExtract.Tests
         {
             var content = Write(0, ("DATA", 1, 4, 2, Short(1, 2, 3)));
             content[^8] = 0x7F;
-            var input = Path.Combine(_dir, "run.fsa");
-            System.IO.File.WriteAllBytes(input, content);
+            var input = Save("run.fsa", content);
             IRawDataReader reader = new ABIFile(new FileOptions());
 
             Assert.Throws<InvalidDataException>(() => reader.ReadDataPoints(new File { FileFullPath = input },
