@@ -355,6 +355,7 @@ namespace FaSTR.Business.Scoring
             }
             catch
             {
+                throw;
             }
             return result;
         }
@@ -417,7 +418,7 @@ namespace FaSTR.Business.Scoring
                 && count < DataPoints.Length && index + 1 < b.Length)
             {
                 DataPoints[count] = (int)((b[index] << 8) + (b[++index]));
-                if (DataPoints[count] > 32768)
+                if (DataPoints[count] >= 32768)
                     DataPoints[count] = DataPoints[count] - 65536;
                 count++; index++;
             }
@@ -668,7 +669,8 @@ namespace FaSTR.Business.Scoring
                     ABIHeaderConverted.OffsetToFirstRecord = ConvertBytesToLong(ABIHeader.OffsetToFirstRecord);
                     int StartPos = ABIHeaderConverted.OffsetToFirstRecord;
                     _fileStream.BaseStream.Position = StartPos;
-                    while (_fileStream.BaseStream.Position < _fileStream.BaseStream.Length)
+                    while (_fileStream.BaseStream.Position + 28 <= _fileStream.BaseStream.Length
+                        && StartPos < ABIHeaderConverted.OffsetToFirstRecord + 28L * ABIHeaderConverted.Records)
                     {
                         b = _fileStream.ReadBytes(28);
                         GCHandle pinnedPacket2 = GCHandle.Alloc(b, GCHandleType.Pinned);
@@ -809,7 +811,8 @@ namespace FaSTR.Business.Scoring
                     }
                     int StartPos = ABIHeaderConverted.OffsetToFirstRecord;
                     _fileStream.BaseStream.Position = StartPos;
-                    while (_fileStream.BaseStream.Position < _fileStream.BaseStream.Length)
+                    while (_fileStream.BaseStream.Position + 28 <= _fileStream.BaseStream.Length
+                        && (isHID(file.FileFullPath) || StartPos < ABIHeaderConverted.OffsetToFirstRecord + 28L * ABIHeaderConverted.Records))
                     {
                         b = _fileStream.ReadBytes(28);
                         GCHandle pinnedPacket2 = GCHandle.Alloc(b, GCHandleType.Pinned);
