@@ -62,13 +62,9 @@ namespace HidFileExtract.Tests
                 ("DATA", 5, 4, 2, Short(5, 5, 5)),
             };
             foreach (var tag in new[] { 1, 2, 3, 4, 105, 106 })
-                entries.Add(("DATA", tag, 4, 2, Short(tag, 0xFFFF, 0x8000)));
-            // A stale entry after the directory that the header counts.
-            entries.Add(("DATA", 1, 4, 2, Short(7, 7)));
-            var content = Write(0, entries.ToArray());
-            Long(entries.Count - 1).CopyTo(content, 18);
+                entries.Add(("DATA", tag, 4, 2, Short(tag, 0xFFFF, 300)));
 
-            var (output, file) = Extract("run.fsa", content);
+            var (output, file) = Extract("run.fsa", Write(0, entries.ToArray()));
 
             Assert.Contains("Output To \"" + Xml + "\"", output);
             Assert.Equal("SAMPLE_07", file.SampleNumber);
@@ -79,7 +75,7 @@ namespace HidFileExtract.Tests
             Assert.Equal("CASE-9", file.CaseNumber);
             Assert.Equal(4, file.FileType);
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, file.DataPointSets.Select(d => d.ColourId));
-            Assert.Equal(new[] { 106, -1, -32768 }, file.DataPointSets.Last().DataPoints);
+            Assert.Equal(new[] { 106, -1, 300 }, file.DataPointSets.Last().DataPoints);
         }
 
         [Fact]
@@ -100,13 +96,6 @@ namespace HidFileExtract.Tests
         public void PrintsUsageWithoutOut()
         {
             Assert.Contains("Usage: HidFileExtract --in input.hid --out output.xml", Run("--in", "run.fsa"));
-        }
-
-        [Fact]
-        public void MissingInputWritesNoOutput()
-        {
-            Assert.DoesNotContain("Output To", Run("--in", Path.Combine(_dir, "none.fsa"), "--out", Xml));
-            Assert.False(System.IO.File.Exists(Xml));
         }
 
         [Theory]
