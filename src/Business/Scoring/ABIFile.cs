@@ -303,22 +303,22 @@ namespace FaSTR.Business.Scoring
             // 2 
             destination.ElementLength = ConvertBytesToShort(source.ElementLength);
             // 4 
-            destination.NumberOfElements = (int)ConvertBytesToLong(source.NumberOfElements);
+            destination.NumberOfElements = ConvertBytesToLong(source.NumberOfElements);
             // 4 
-            destination.RecordLength = (int)ConvertBytesToLong(source.RecordLength);
+            destination.RecordLength = ConvertBytesToLong(source.RecordLength);
             // 4
-            destination.DataRecord = (int)ConvertBytesToLong(source.DataRecord);
+            destination.DataRecord = ConvertBytesToLong(source.DataRecord);
             // 4 
-            destination.CrypticVariable = (int)ConvertBytesToLong(source.CrypticVariable);
+            destination.CrypticVariable = ConvertBytesToLong(source.CrypticVariable);
         }
 
         private long GetLongValue(ref ABIFileDataHeader ABIRecord)
         {
             if (ABIRecord.RecordLength < 4 || !IsWithinStream(ABIRecord.DataRecord, ABIRecord.RecordLength))
                 throw new InvalidDataException("Record extends beyond the end of the file.");
-            _fileStream.BaseStream.Position = (long)ABIRecord.DataRecord;
+            _fileStream.BaseStream.Position = ABIRecord.DataRecord;
             byte[] b = _fileStream.ReadBytes(ABIRecord.RecordLength);
-            return (long)ConvertBytesToLong(b);
+            return ConvertBytesToLong(b);
         }
 
         private string GetStringValue(ABIFileDataHeader ABIRecord)
@@ -331,7 +331,7 @@ namespace FaSTR.Business.Scoring
                 {
                     if (!IsWithinStream(ABIRecord.DataRecord, ABIRecord.RecordLength))
                         throw new InvalidDataException("Record extends beyond the end of the file.");
-                    _fileStream.BaseStream.Position = (long)ABIRecord.DataRecord;
+                    _fileStream.BaseStream.Position = ABIRecord.DataRecord;
                     byte[] b = _fileStream.ReadBytes(ABIRecord.RecordLength);
                     if (ABIRecord.DataType == (short)ABIDataTypeEnum.dtPString)
                         s = ConvertBytesToPStr(b);
@@ -409,7 +409,7 @@ namespace FaSTR.Business.Scoring
                 || ABIRecord.NumberOfElements > ABIRecord.RecordLength)
                 throw new InvalidDataException("Record extends beyond the end of the file.");
 
-            _fileStream.BaseStream.Position = (long)ABIRecord.DataRecord;
+            _fileStream.BaseStream.Position = ABIRecord.DataRecord;
             byte[] b = _fileStream.ReadBytes(ABIRecord.RecordLength);
             int[] DataPoints = new int[ABIRecord.NumberOfElements];
             int index = 0;
@@ -417,7 +417,7 @@ namespace FaSTR.Business.Scoring
             while ((long)ABIRecord.NumberOfElements * ABIRecord.ElementLength > index
                 && count < DataPoints.Length && index + 1 < b.Length)
             {
-                DataPoints[count] = (int)((b[index] << 8) + (b[++index]));
+                DataPoints[count] = (b[index] << 8) + b[++index];
                 if (DataPoints[count] >= 32768)
                     DataPoints[count] = DataPoints[count] - 65536;
                 count++; index++;
@@ -677,7 +677,7 @@ namespace FaSTR.Business.Scoring
                         ABIRecord = (ABIFileDataHeaderConvert)Marshal.PtrToStructure(pinnedPacket2.AddrOfPinnedObject(), typeof(ABIFileDataHeaderConvert));
                         pinnedPacket2.Free();
                         ABIRecordConverted.DataName = ConvertBytesToStr(ABIRecord.DataName);
-                        ABIRecordConverted.TagNumber = (int)ConvertBytesToLong(ABIRecord.TagNumber);
+                        ABIRecordConverted.TagNumber = ConvertBytesToLong(ABIRecord.TagNumber);
                         switch (ABIRecordConverted.DataName)
                         {
                             case "LANE":
@@ -819,7 +819,7 @@ namespace FaSTR.Business.Scoring
                         ABIRecord = (ABIFileDataHeaderConvert)Marshal.PtrToStructure(pinnedPacket2.AddrOfPinnedObject(), typeof(ABIFileDataHeaderConvert));
                         pinnedPacket2.Free();
                         ABIRecordConverted.DataName = ConvertBytesToStr(ABIRecord.DataName);
-                        ABIRecordConverted.TagNumber = (int)ConvertBytesToLong(ABIRecord.TagNumber);
+                        ABIRecordConverted.TagNumber = ConvertBytesToLong(ABIRecord.TagNumber);
                         switch (ABIRecordConverted.DataName)
                         {
                             case "DATA":
