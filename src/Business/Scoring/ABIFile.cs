@@ -346,18 +346,9 @@ namespace FaSTR.Business.Scoring
 
         private bool OpenFile(string fileName)
         {
-            bool result = false;
-            try
-            {
-                CloseFile();
-                _fileStream = new BinaryReader(System.IO.File.OpenRead(fileName));
-                result = true;
-            }
-            catch
-            {
-                throw;
-            }
-            return result;
+            CloseFile();
+            _fileStream = new BinaryReader(System.IO.File.OpenRead(fileName));
+            return true;
         }
 
         private void ProcessDataRecord(ABIFileDataHeader ABIRecord, File file, List<ProfileKitTypeColour> colours)
@@ -422,8 +413,7 @@ namespace FaSTR.Business.Scoring
                     DataPoints[count] = DataPoints[count] - 65536;
                 count++; index++;
             }
-            DataPointSet dataPointSet = new DataPointSet() { ColourId = colourID, DataPoints = new int[DataPoints.Length] };
-            dataPointSet.DataPoints = DataPoints;           
+            DataPointSet dataPointSet = new DataPointSet() { ColourId = colourID, DataPoints = DataPoints };
             if (file.DataPointSets == null)
                 file.DataPointSets = new List<DataPointSet>();
             if(file.DataPointSets.Any(d=>d.ColourId==colourID))
@@ -833,10 +823,6 @@ namespace FaSTR.Business.Scoring
                             _fileStream.BaseStream.Position = StartPos;
                         }
                     }
-                }
-                catch (Exception)
-                {
-                    throw;
                 }
                 finally
                 {
