@@ -174,7 +174,7 @@ namespace HidFileExtract
 
             // This reader only fills in file details. A second instance below reads the data
             // points through the IRawDataReader interface.
-            var s = new ABIFile(new FileOptions
+            var fileInfoReader = new ABIFile(new FileOptions
             {
                 FileTypes = fileTypes,
                 FileTypeFileNames = fileTypeFileNames
@@ -200,7 +200,7 @@ namespace HidFileExtract
                 fileObject.FileID = Guid.NewGuid();
                 // The returned object replaces fileObject, so any field set above must survive
                 // inside ReadFileInfo or be set again afterwards.
-                fileObject = s.ReadFileInfo(inFile, fileObject);
+                fileObject = fileInfoReader.ReadFileInfo(inFile, fileObject);
 
                 IRawDataReader rdr = new ABIFile(new FileOptions
                 {
